@@ -465,6 +465,14 @@ int DssSetRecTimeLength(u32 handle, u32 v) { return set_u32(handle, OFF_LENGTH, 
 int DssGetAttributeFlag(u32 handle, u32 *v) { return get_u32(handle, OFF_ATTRIBUTE, v); }
 int DssSetAttributeFlag(u32 handle, u32 v) { return set_u32(handle, OFF_ATTRIBUTE, v); }
 
+static int get_capacity(u32 handle, u32 *capacity, u32 value)
+{
+	if (capacity == NULL || find_file(handle) < 0)
+		return ErrorFail;
+	*capacity = value;
+	return Success;
+}
+
 static int get_time(u32 handle, int offset, DSSTIME *time)
 {
 	byte header[HEADER_SIZE];
@@ -488,13 +496,7 @@ int DssSetRecEndDateTime(u32 handle, const DSSTIME *time)
 
 /* ---------------------------------------------------------------- index marks */
 
-int DssGetIndexMarkCapacity(u32 handle, u32 *capacity)
-{
-	if (capacity == NULL || find_file(handle) < 0)
-		return ErrorFail;
-	*capacity = SIZE_INDEX_MARK;
-	return Success;
-}
+int DssGetIndexMarkCapacity(u32 handle, u32 *capacity) { return get_capacity(handle, capacity, SIZE_INDEX_MARK); }
 
 int DssGetIndexMarks(u32 handle, u32 *marks, u32 *count, u32 max)
 {
@@ -583,13 +585,7 @@ int DssGetQualityDetail(u32 handle, DSSQUALITYDETAIL *detail)
 	return Success;
 }
 
-int DssGetOptionItemCapacity(u32 handle, u32 *capacity)
-{
-	if (capacity == NULL || find_file(handle) < 0)
-		return ErrorFail;
-	*capacity = SIZE_OPTION_ITEM;
-	return Success;
-}
+int DssGetOptionItemCapacity(u32 handle, u32 *capacity) { return get_capacity(handle, capacity, SIZE_OPTION_ITEM); }
 
 int DssGetOptionItems(u32 handle, DSSOPTIONITEM *items, u32 *count, u32 max)
 {
@@ -610,13 +606,7 @@ int DssSetOptionItems(u32 handle, const DSSOPTIONITEM *items, u32 count)
 
 /* ---------------------------------------------------------------- verbal comments */
 
-int DssGetVerbalCommentCapacity(u32 handle, u32 *capacity)
-{
-	if (capacity == NULL || find_file(handle) < 0)
-		return ErrorFail;
-	*capacity = SIZE_VERBAL_COMMENT;
-	return Success;
-}
+int DssGetVerbalCommentCapacity(u32 handle, u32 *capacity) { return get_capacity(handle, capacity, SIZE_VERBAL_COMMENT); }
 
 int DssGetVerbalComments(u32 handle, DSSVERBALCOMMENT *comments, u32 *count, u32 max)
 {
