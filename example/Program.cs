@@ -30,7 +30,13 @@ namespace DSS.DssFormat.Example
 
 			DssHeaderInfo info;
 			DssOptionalInfo optional;
-			header.GetHeaderInfo(out info);
+			if (header.GetHeaderInfo(out info) != DssHeaderResult.Success)
+			{
+				Console.Error.WriteLine("cannot read the header of " + args[0]);
+				header.Dispose();
+				DssHeaderControl.DssHeaderFinalize();
+				return 1;
+			}
 			header.GetOptionalHeaderInfo(out optional);
 			DssQualityDetail detail = header.QualityDetail;
 

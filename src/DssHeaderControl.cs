@@ -204,8 +204,7 @@ namespace DSS.DssFormat
 						info.StatusWord = (DssStatusWord)headerInfo.StatusWord;
 				
 						// A zero or out-of-range field from the file makes the DateTime
-						// constructor throw. The empty catch below swallows it, so every field
-						// assigned after this point keeps its default value.
+						// constructor throw. The catch below then fails the call.
 						info.RecStartDateTime = new DateTime(
 							(int)headerInfo.RecStartDateTime.Year,(int)headerInfo.RecStartDateTime.Month,
 							(int)headerInfo.RecStartDateTime.Day,(int)headerInfo.RecStartDateTime.Hour,
@@ -242,6 +241,8 @@ namespace DSS.DssFormat
 				}
 				catch
 				{
+					info = new DssHeaderInfo();
+					result = DssHeaderResult.ErrorFail;
 				}
 			}
 

@@ -164,6 +164,16 @@ namespace DSS.DssFormat.Tests
 			Assert.Equal(info.RecEndDateTime, read.RecEndDateTime);
 			Assert.Equal(32, read.IndexMarkCapacity);
 			Assert.Equal(new[] { 10, 20 }, read.IndexMarks);
+
+			string unset = NewFile();
+			using (FileStream file = File.OpenWrite(unset))
+			{
+				file.Position = 100;
+				file.Write(new byte[12], 0, 12);
+			}
+			using (DssHeaderControl zeroStart = DssHeaderControl.GetHeaderControl(unset))
+				Assert.Equal(DssHeaderResult.ErrorFail, zeroStart.GetHeaderInfo(out read));
+			Assert.Equal(0, read.JobNumber);
 		}
 
 		[Fact]
