@@ -42,7 +42,7 @@ namespace DSS.DssFormat
 		/// <summary> Minimum value of DSS Job Number. </summary>
 		public const int DssMinJobNumber = 1;
 		/// <summary> Maximum value of DSS Job Number. </summary>
-		public const int DssMaxJobNumber = 0x5f5e0ff; // 99999999
+		public const int DssMaxJobNumber = 99999999;
 
 		///////////////////////////////////////////////////////////////////////
 		///////////////////////// ㉡Member Variable & member variable Function ///////////////////////////
