@@ -206,13 +206,13 @@ namespace DSS.DssFormat
 						// A zero or out-of-range field from the file makes the DateTime
 						// constructor throw. The catch below then fails the call.
 						info.RecStartDateTime = new DateTime(
-							(int)headerInfo.RecStartDateTime.Year,(int)headerInfo.RecStartDateTime.Month,
-							(int)headerInfo.RecStartDateTime.Day,(int)headerInfo.RecStartDateTime.Hour,
-							(int)headerInfo.RecStartDateTime.Minute,(int)headerInfo.RecStartDateTime.Second);
+							headerInfo.RecStartDateTime.Year,headerInfo.RecStartDateTime.Month,
+							headerInfo.RecStartDateTime.Day,headerInfo.RecStartDateTime.Hour,
+							headerInfo.RecStartDateTime.Minute,headerInfo.RecStartDateTime.Second);
 						info.RecEndDateTime = new DateTime(
-							(int)headerInfo.RecEndDateTime.Year,(int)headerInfo.RecEndDateTime.Month,
-							(int)headerInfo.RecEndDateTime.Day,(int)headerInfo.RecEndDateTime.Hour,
-							(int)headerInfo.RecEndDateTime.Minute,(int)headerInfo.RecEndDateTime.Second);
+							headerInfo.RecEndDateTime.Year,headerInfo.RecEndDateTime.Month,
+							headerInfo.RecEndDateTime.Day,headerInfo.RecEndDateTime.Hour,
+							headerInfo.RecEndDateTime.Minute,headerInfo.RecEndDateTime.Second);
 
 						info.RecTimeLength = (int)headerInfo.RecTimeLength;
 						info.AttributeFlag = (DssAttributeFlag)headerInfo.AttributeFlag;
@@ -894,8 +894,8 @@ namespace DSS.DssFormat
 					if (result == DssHeaderResult.Success)
 					{
 						recStartDateTime = new DateTime(
-							(int)outRecStartDateTime.Year,(int)outRecStartDateTime.Month,(int)outRecStartDateTime.Day,
-							(int)outRecStartDateTime.Hour,(int)outRecStartDateTime.Minute,(int)outRecStartDateTime.Second);
+							outRecStartDateTime.Year,outRecStartDateTime.Month,outRecStartDateTime.Day,
+							outRecStartDateTime.Hour,outRecStartDateTime.Minute,outRecStartDateTime.Second);
 					}
 				}
 
@@ -922,8 +922,8 @@ namespace DSS.DssFormat
 					if (result == DssHeaderResult.Success)
 					{
 						recEndDateTime = new DateTime(
-							(int)outRecEndDateTime.Year,(int)outRecEndDateTime.Month,(int)outRecEndDateTime.Day,
-							(int)outRecEndDateTime.Hour,(int)outRecEndDateTime.Minute,(int)outRecEndDateTime.Second);
+							outRecEndDateTime.Year,outRecEndDateTime.Month,outRecEndDateTime.Day,
+							outRecEndDateTime.Hour,outRecEndDateTime.Minute,outRecEndDateTime.Second);
 				
 					}
 				}
