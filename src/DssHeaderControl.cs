@@ -153,13 +153,12 @@ namespace DSS.DssFormat
 			string path
 		)
 		{
-			DssHeaderResult result = DssHeaderResult.ErrorFail;
 			DssHeaderControl header = new DssHeaderControl();
 
 			// On failure the half-built object is disposed before any exception is raised, so no
 			// native handle outlives this call. The caller gets null unless EnableThrowException
 			// is set, in which case DssHeaderException is thrown instead.
-			result = header.OpenFile(path);
+			DssHeaderResult result = header.OpenFile(path);
 			if (result != DssHeaderResult.Success)
 			{
 				header.Dispose();
@@ -1391,9 +1390,8 @@ namespace DSS.DssFormat
 					verbalComments = new DssHeaderVerbalComments(inHandle);
 
 					uint capacity = 0;
-					DssHeaderResult optionResult;
 					// A failure here does not fail the open. The capacity simply stays 0.
-					optionResult = DssFormatWrapper.DssGetOptionItemCapacity(handle, out capacity);
+					DssHeaderResult optionResult = DssFormatWrapper.DssGetOptionItemCapacity(handle, out capacity);
 					if (optionResult == DssHeaderResult.Success) 
 					{
 						optionItemCapacity = (int)capacity;
