@@ -77,22 +77,22 @@ namespace DSS.DssFormat
 					result = DssFormatWrapper.DssGetIndexMarks(handle, outItems, out count, DssHeaderControl.DssSizeIndexMark);
 					if (result == DssHeaderResult.Success)
 					{
-						int length;
-						int length2 = 0;
+						int index;
+						int length = 0;
 						// The scan is bounded by the count the native call reports and stops early
 						// at the first 0xffffffff. A reported count of 5 whose third slot is a
 						// marker therefore gives 2 items.
-						for (length = 0; length < count; length++)
+						for (index = 0; index < count; index++)
 						{
-							if (outItems[length] == 0xffffffff)
+							if (outItems[index] == 0xffffffff)
 								break;
-							length2++;
+							length++;
 						}
 						
-						items = new int[length2];
-						for (length = 0; length < length2; length++)
+						items = new int[length];
+						for (index = 0; index < length; index++)
 						{
-							items[length] = (int)outItems[length];
+							items[index] = (int)outItems[index];
 						}
 					}
 				}
