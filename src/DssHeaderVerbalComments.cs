@@ -20,10 +20,10 @@ public sealed class DssHeaderVerbalComments {
                 // later reads return the cached 0 and never retry or re-check the result.
                 this.capacity = 0;
                 if (this.handle != 0) {
-                    uint capacity;
-                    result = DssFormatWrapper.DssGetVerbalCommentCapacity(this.handle, out capacity);
+                    uint outCapacity;
+                    result = DssFormatWrapper.DssGetVerbalCommentCapacity(this.handle, out outCapacity);
                     if (result == DssHeaderResult.Success) {
-                        this.capacity = (int)capacity;
+                        this.capacity = (int)outCapacity;
                     }
                 }
                 DssHeaderControl.ThrowExceptionForHeaderResult(result);
@@ -37,26 +37,26 @@ public sealed class DssHeaderVerbalComments {
             DssHeaderResult result = DssHeaderResult.ErrorFail;
             DssVerbalComment[] comments = new DssVerbalComment[0];
             if (this.handle != 0) {
-                DssFormatWrapper.DSSVERBALCOMMENT[] bcomments = new DssFormatWrapper.DSSVERBALCOMMENT[32];
+                DssFormatWrapper.DSSVERBALCOMMENT[] outComments = new DssFormatWrapper.DSSVERBALCOMMENT[DssHeaderControl.DssSizeVerbalComment];
                 uint count;
-                result = DssFormatWrapper.DssGetVerbalComments(this.handle, bcomments, out count, 32);
+                result = DssFormatWrapper.DssGetVerbalComments(this.handle, outComments, out count, DssHeaderControl.DssSizeVerbalComment);
                 if (result == DssHeaderResult.Success) {
                     // stop at the first comment with a start/end time of uint.MaxValue
-                    int comment = 0;
+                    int length = 0;
                     for (int i = 0; i < count; ++i) {
-                        if (bcomments[i].StartTime == uint.MaxValue ||
-                            bcomments[i].EndTime == uint.MaxValue) {
+                        if (outComments[i].StartTime == uint.MaxValue ||
+                            outComments[i].EndTime == uint.MaxValue) {
                             break;
                         } else {
-                            comment += 1;
+                            length += 1;
                         }
                     }
                     // Only the entries before the first uint.MaxValue time are returned; any
                     // valid-looking entries after it are dropped.
-                    comments = new DssVerbalComment[comment];
-                    for (int i = 0; i < comment; ++i) {
-                        comments[i].StartTime = (int)bcomments[i].StartTime;
-                        comments[i].EndTime = (int)bcomments[i].EndTime;
+                    comments = new DssVerbalComment[length];
+                    for (int i = 0; i < length; ++i) {
+                        comments[i].StartTime = (int)outComments[i].StartTime;
+                        comments[i].EndTime = (int)outComments[i].EndTime;
                     }
                 }
             }
@@ -66,19 +66,19 @@ public sealed class DssHeaderVerbalComments {
         set {
             DssHeaderResult result = DssHeaderResult.ErrorFail;
             if (this.handle != 0) {
-                DssFormatWrapper.DSSVERBALCOMMENT[] bcomments = new DssFormatWrapper.DSSVERBALCOMMENT[0];
+                DssFormatWrapper.DSSVERBALCOMMENT[] inComments = new DssFormatWrapper.DSSVERBALCOMMENT[0];
                 // A null list is sent as zero entries, which replaces the stored list with an
                 // empty one.
                 if (value != null) {
-                    bcomments = new DssFormatWrapper.DSSVERBALCOMMENT[value.Length];
+                    inComments = new DssFormatWrapper.DSSVERBALCOMMENT[value.Length];
                     for (int i = 0; i < value.Length; ++i) {
                         // Negative times wrap when cast, e.g. -1 becomes 4294967295, which the
                         // getter treats as a list terminator.
-                        bcomments[i].StartTime = (uint)value[i].StartTime;
-                        bcomments[i].EndTime = (uint)value[i].EndTime;
+                        inComments[i].StartTime = (uint)value[i].StartTime;
+                        inComments[i].EndTime = (uint)value[i].EndTime;
                     }
                 }
-                result = DssFormatWrapper.DssSetVerbalComments(this.handle, bcomments, (uint)bcomments.Length);
+                result = DssFormatWrapper.DssSetVerbalComments(this.handle, inComments, (uint)inComments.Length);
             }
             DssHeaderControl.ThrowExceptionForHeaderResult(result);
         }
@@ -90,10 +90,10 @@ public sealed class DssHeaderVerbalComments {
             // Unlike the properties, any exception here is swallowed and reported as ErrorFail
             // through the return value.
             try {
-                DssFormatWrapper.DSSVERBALCOMMENT bcomment;
-                bcomment.StartTime = (uint)comment.StartTime;
-                bcomment.EndTime = (uint)comment.EndTime;
-                result = DssFormatWrapper.DssInsertVerbalComment(this.handle, ref bcomment);
+                DssFormatWrapper.DSSVERBALCOMMENT inComment;
+                inComment.StartTime = (uint)comment.StartTime;
+                inComment.EndTime = (uint)comment.EndTime;
+                result = DssFormatWrapper.DssInsertVerbalComment(this.handle, ref inComment);
             } catch {}
         }
         return result;
