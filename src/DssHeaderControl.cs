@@ -411,7 +411,7 @@ namespace DSS.DssFormat
 					// Quality is not written here. It is read-only, as the get-only Quality
 					// property also shows.
 					opt.PriorityStatus = (uint)optional.PriorityStatus;
-					opt.WorkTypeID = LeftString(optional.WorkTypeID, DssHeaderControl.DssLengthAuthorID);
+					opt.WorkTypeID = LeftString(optional.WorkTypeID, DssHeaderControl.DssLengthWorktypeID);
 
 					int count;
 					opt.OptionItems = new DssFormatWrapper.DSSOPTIONITEM[DssHeaderControl.DssSizeOptionItem];
