@@ -302,7 +302,7 @@ static u32 read_items(const byte *header, DSSOPTIONITEM *items, u32 max)
 	for (u32 i = 0; i < used && i < max; i++)
 	{
 		read_string(header, OFF_ITEMS + i * 36, LENGTH_ITEM_NAME, items[i].Name);
-		read_string(header, OFF_ITEMS + i * 36 + 16, LENGTH_ITEM_ID, items[i].Id);
+		read_string(header, OFF_ITEMS + i * 36 + LENGTH_ITEM_NAME, LENGTH_ITEM_ID, items[i].Id);
 	}
 	return used;
 }
@@ -314,7 +314,7 @@ static int write_items(byte *header, const DSSOPTIONITEM *items, u32 count)
 	memset(header + OFF_ITEMS, 0, SIZE_OPTION_ITEM * 36);
 	for (u32 i = 0; i < count; i++)
 		if (!write_string(header, OFF_ITEMS + i * 36, LENGTH_ITEM_NAME, items[i].Name)
-			|| !write_string(header, OFF_ITEMS + i * 36 + 16, LENGTH_ITEM_ID, items[i].Id))
+			|| !write_string(header, OFF_ITEMS + i * 36 + LENGTH_ITEM_NAME, LENGTH_ITEM_ID, items[i].Id))
 			return 0;
 	return 1;
 }
