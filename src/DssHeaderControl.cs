@@ -1145,7 +1145,7 @@ namespace DSS.DssFormat
 			get
 			{
 				DssHeaderResult result = DssHeaderResult.ErrorFail;
-				DssStatus dssStatus = DSS.DssFormat.DssStatus.None;
+				DssStatus dssStatus = DssStatus.None;
 
 				if (handle != 0)
 				{
@@ -1461,7 +1461,7 @@ namespace DSS.DssFormat
 		{
 			if (enableThrowException && headerResult != DssHeaderResult.Success)
 			{
-				throw new DSS.DssFormat.DssHeaderException(headerResult);
+				throw new DssHeaderException(headerResult);
 			}
 		}
 	}
